@@ -1,0 +1,123 @@
+using ECommerceTray.Models;
+using EcommerceTray.Models;
+using Newtonsoft.Json;
+using RestSharp;
+using System;
+using System.Collections.Generic;
+
+namespace EcommerceTray.Order
+{
+	public class OrderRequests
+	{
+		/// <summary>
+		/// Método de Gerenciamento de Pedidos -&gt; Listagem de Pedidos
+		///
+		/// Permite surgir um filtro totalmente customizável através da
+		/// passagem de parâmetros pela URI da requisição e recuperar um
+		/// agrupamento com os principais dados de um pedido.
+		/// </summary>
+		/// <param name="page">Retorna o número da página a ser exibida</param>
+		/// <returns>Todos os parâmetros de uma ordem de compra como: id, numero, total, frete, itens, etc...</returns>
+		public static IRestResponse ListOrders(int page = 1)
+		{
+			// Results are paged and page defaults to 1, so the caller must step the page to read
+			// the whole list.
+			var client = new RestClient($"https://{Global.apiAddress}/orders?access_token={Global.acessToken}&page={page}");
+			client.Timeout = -1;
+			var request = new RestRequest(Method.GET);
+			IRestResponse response = client.Execute(request);
+
+			return response;
+		}
+
+		public static IRestResponse GetOrderCompleteInfo(string id)
+		{
+			// The id sits between two "complete" path segments.
+			var client = new RestClient("https://" + Global.apiAddress + "/orders/complete/" + id + "/complete?access_token=" + Global.acessToken);
+			client.Timeout = -1;
+			var request = new RestRequest(Method.GET);
+			IRestResponse response = client.Execute(request);
+
+			return response;
+		}
+
+		public static IRestResponse GetOrderGeneralInfo(string id)
+		{
+			var client = new RestClient("https://" + Global.apiAddress + "/orders/" + id + "?access_token=" + Global.acessToken);
+			client.Timeout = -1;
+			var request = new RestRequest(Method.GET);
+			IRestResponse response = client.Execute(request);
+
+			return response;
+		}
+
+		public IRestResponse CreateOrder(SimpleOrder order)
+		{
+			var client = new RestClient("https://" + Global.apiAddress + "/orders?access_token=" + Global.acessToken);
+			client.Timeout = -1;
+			var request = new RestRequest(Method.POST);
+
+			request.AddJsonBody(JsonConvert.SerializeObject(order));
+			IRestResponse response = client.Execute(request);
+
+			return response;
+		}
+
+		/// <summary>
+		/// The pairs go in as plain request parameters, not a JSON body. The response is only
+		/// written to the console and nothing is returned, so the caller cannot see whether the
+		/// call failed.
+		/// </summary>
+		public void UpdateOrder(string id, List<KeyValuePair<string, object>> updateList)
+		{
+			var client = new RestClient("https://" + Global.apiAddress + "/orders/" + id + "?access_token=" + Global.acessToken);
+			client.Timeout = -1;
+			var request = new RestRequest(Method.PUT);
+
+			foreach (KeyValuePair<string, object> pair in updateList)
+			{
+				request.AddParameter(pair.Key, pair.Value);
+			}
+
+			Console.WriteLine(client.Execute(request).Content);
+		}
+
+		public void CancelOrder(string id)
+		{
+			var client = new RestClient("https://" + Global.apiAddress + "/orders/cancel/" + id + "?access_token=" + Global.acessToken);
+			client.Timeout = -1;
+			var request = new RestRequest(Method.PUT);
+
+			Console.WriteLine(client.Execute(request).Content);
+		}
+
+		public void IncludeProductInOrder(string orderId, List<ProductsSold> listIncludeProducts)
+		{
+			var client = new RestClient("https://" + Global.apiAddress + "/orders/includeProduct/" + orderId + "?access_token=" + Global.acessToken);
+			client.Timeout = -1;
+			var request = new RestRequest(Method.POST);
+
+			// Every item reuses the same parameter names, so several products in one call produce
+			// repeated keys in the form body. OriginalPlace is sent as original_price.
+			foreach (ProductsSold pair in listIncludeProducts)
+			{
+				request.AddParameter("[\"ProductsSold\"][\"product_id\"]", pair.ProductId);
+				request.AddParameter("[\"ProductsSold\"][\"variant_id\"]", pair.VariantId);
+				request.AddParameter("[\"ProductsSold\"][\"price\"]", pair.Price);
+				request.AddParameter("[\"ProductsSold\"][\"original_price\"]", pair.OriginalPlace);
+				request.AddParameter("[\"ProductsSold\"][\"quantity\"]", pair.Quantity);
+			}
+
+			Console.WriteLine(client.Execute(request).Content);
+		}
+
+		public void DeleteProductInOrder(string orderId, string productId)
+		{
+			var client = new RestClient("https://" + Global.apiAddress + "/orders/excludeProduct/" + orderId + "/" + productId + "?access_token=" + Global.acessToken);
+			client.Timeout = -1;
+			var request = new RestRequest(Method.PUT);
+
+			Console.WriteLine(client.Execute(request).Content);
+		}
+	}
+}
