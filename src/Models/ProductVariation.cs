@@ -5,7 +5,6 @@ using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
 using EcommerceTray.Product.ProductVariation;
-using EcommerceTray.Variant;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;

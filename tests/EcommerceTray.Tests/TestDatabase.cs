@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using EcommerceTray;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+// The tests share Global's settings and tokens, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace EcommerceTray.Tests
+{
+    /// <summary>
+    /// A fresh database made from schema.sql (through the Oracle client stand-in), pointed at by
+    /// Global.connectionString, and a tag that keeps each test's names apart in the shared store.
+    /// </summary>
+    public static class TestDatabase
+    {
+        public static string Create(string rows = null)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "ecommercetray-" + Guid.NewGuid().ToString("N") + ".db");
+            Global.connectionString = "Data Source=" + path;
+            Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql")));
+            if (rows != null)
+            {
+                Execute(rows);
+            }
+            return Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        public static void Execute(string sql)
+        {
+            using (var connection = new OracleConnection(Global.connectionString))
+            {
+                connection.Open();
+                new OracleCommand(sql, connection).ExecuteNonQuery();
+            }
+        }
+
+        public static List<Dictionary<string, string>> Query(string sql)
+        {
+            var rows = new List<Dictionary<string, string>>();
+            using (var connection = new OracleConnection(Global.connectionString))
+            {
+                connection.Open();
+                OracleDataReader reader = new OracleCommand(sql, connection).ExecuteReader();
+                while (reader.Read())
+                {
+                    var row = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                    for (int i = 0; i < reader.FieldCount; i++)
+                    {
+                        row[reader.GetName(i)] = reader[i].ToString();
+                    }
+                    rows.Add(row);
+                }
+            }
+            return rows;
+        }
+    }
+}
