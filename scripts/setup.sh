@@ -20,7 +20,7 @@ dotnet build "$root/EcommerceTray.sln" -nologo -v q
 
 # The stand-in's certificate, trusted through the system store (ca-certificates-mono copies it into Mono's).
 if [ ! -f "$root/run/storeapi.crt" ]; then
-  openssl req -x509 -newkey rsa:2048 -nodes -days 365 -subj "/CN=localhost" \
+  openssl req -x509 -newkey rsa:2048 -nodes -days 365 -subj "/O=EcommerceTray store API stand-in $(date +%s)/CN=localhost" \
     -addext "subjectAltName=DNS:localhost,IP:127.0.0.1" \
     -keyout "$root/run/storeapi.key" -out "$root/run/storeapi.crt" 2>/dev/null
 fi
