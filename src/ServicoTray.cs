@@ -98,13 +98,6 @@ namespace EcommerceTray
         /// </summary>
         public async Task EnvioProduto()
         {
-            // These ids are declared outside the loop, so a value can carry over from the previous
-            // row when a branch does not reassign it.
-            long brandId = 0, categoryId = 0, subcategoryId = 0, subSubcategoryId = 0, productId = 0, subProductId = 0;
-            // The success flags are never reset per row, so once one row succeeds, later rows can
-            // also be marked "S".
-            bool productCreatedOrUpdatedSuccessfully = false, variationProductCreatedOrUpdatedSuccessfully = false;
-
             try
             {
                 using (var connection = new OracleConnection(Global.connectionString))
@@ -116,6 +109,10 @@ namespace EcommerceTray
 
                         while (reader.Read())
                         {
+                            // Each row starts from zero ids and false flags.
+                            long brandId = 0, categoryId = 0, subcategoryId = 0, subSubcategoryId = 0, productId = 0, subProductId = 0;
+                            bool productCreatedOrUpdatedSuccessfully = false, variationProductCreatedOrUpdatedSuccessfully = false;
+
                             // A returned 0 means no matching brand was found in the store, so one
                             // is created from the row.
                             brandId = Models.Brand.GetBrandId(reader["MARCA"].ToString());
@@ -275,8 +272,7 @@ namespace EcommerceTray
                             {
                                 product = Models.Product.NewProduct(reader, finalCategoryId, AuxiliaryEnums.CreateOrEdit.Create);
                                 // NewProduct may return null, in which case nothing is sent and
-                                // the row is recorded as failed unless an earlier row set the
-                                // flag.
+                                // the row is recorded as failed.
                                 if (product != null)
                                 {
                                     IRestResponse responseProductNew = ProductRequests.NewProduct(product);
@@ -294,6 +290,7 @@ namespace EcommerceTray
 
                                         // Images are sent only after the product exists, because
                                         // the image request needs the product id.
+                                        product.ProductValues.Id = productId.ToString();
                                         Dictionary<string, string> diffImages = await product.CompareImages();
                                         if (diffImages.Count > 0)
                                         {
@@ -309,6 +306,7 @@ namespace EcommerceTray
                             else
                             {
                                 product = Models.Product.NewProduct(reader, finalCategoryId, AuxiliaryEnums.CreateOrEdit.Edit);
+                                product.ProductValues.Id = productId.ToString();
 
                                 Dictionary<string, string> diffImages = await product.CompareImages();
 
@@ -339,6 +337,11 @@ namespace EcommerceTray
                                         Log.AddLog("Produto atualizado:" + productId.ToString());
                                         productCreatedOrUpdatedSuccessfully = true;
                                     }
+                                }
+                                else
+                                {
+                                    // Nothing to change counts as success, as for a variation.
+                                    productCreatedOrUpdatedSuccessfully = true;
                                 }
                             }
 
@@ -386,6 +389,7 @@ namespace EcommerceTray
                                             }
                                             else
                                             {
+                                                productVariation.ProductValuesVariation.Id = subProductId.ToString();
                                                 Dictionary<string, string> diffVariationImages = await productVariation.CompareImages();
                                                 Log.AddLog("Subproduto criado:" + subProductId.ToString());
                                                 if (diffVariationImages.Count > 0)
@@ -407,6 +411,7 @@ namespace EcommerceTray
                                         try
                                         {
                                             Models.ProductVariation productVariation = Models.ProductVariation.NewProduct(reader, productId, AuxiliaryEnums.CreateOrEdit.Edit);
+                                            productVariation.ProductValuesVariation.Id = subProductId.ToString();
 
                                             Dictionary<string, object> productValues = Models.ProductVariation.CompareProductVariation(subProductId, productVariation);
 
@@ -510,8 +515,7 @@ namespace EcommerceTray
                             if (!updateProduct.IsSuccessful)
                             {
                                 syncResult = "E";
-                                // This stock-update log text mentions price.
-                                Log.AddLog("Ocorreu um erro na alteração do preço do produto: " + updateProduct.StatusCode.ToString() + " - " + updateProduct.Content);
+                                Log.AddLog("Ocorreu um erro na alteração do estoque do produto: " + updateProduct.StatusCode.ToString() + " - " + updateProduct.Content);
                             }
                         }
                     }
@@ -584,12 +588,6 @@ namespace EcommerceTray
                                 resultOperation = false;
                                 Log.AddLog("Ocorreu um erro na alteração do preço do produto: " + updatedProduct.StatusCode.ToString() + " - " + updatedProduct.Content);
                             }
-                        }
-                        else
-                        {
-                            // No price difference is recorded as a failure, so a simple product
-                            // that is already up to date gets "E".
-                            resultOperation = false;
                         }
 
                         if (!string.IsNullOrWhiteSpace(stock.Tamanho) || !string.IsNullOrWhiteSpace(stock.GradeCor))

@@ -26,7 +26,7 @@ namespace ECommerceTray.Handlers
 
             // Page count comes from the first response, e.g. total 45 with limit 20 gives
             // ceiling(2.25) = 3 pages.
-            decimal interval = Math.Ceiling(Convert.ToDecimal(controlObtains.total) / Convert.ToDecimal(controlObtains.paging.limit));
+            decimal interval = Math.Ceiling(Convert.ToDecimal(controlObtains.paging.total) / Convert.ToDecimal(controlObtains.paging.limit));
 
             SimpleOrderList orders = JsonConvert.DeserializeObject<SimpleOrderList>(response.Content);
 

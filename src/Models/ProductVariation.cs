@@ -177,10 +177,10 @@ namespace EcommerceTray.Models
 
                 // When the full colour and size search finds nothing, the fallback order is colour
                 // only, then size only. The fallback runs only for product processes whose
-                // variacao is not exactly "cortamanho", and this comparison is case-sensitive.
+                // variacao is not "cortamanho", in any case, as SkuVariants reads it.
                 if (data.paging.total == 0)
                 {
-                    if (type == AuxiliaryEnums.TypeOfProcess.Product && !variacao.Equals("cortamanho"))
+                    if (type == AuxiliaryEnums.TypeOfProcess.Product && !variacao.Equals("cortamanho", StringComparison.OrdinalIgnoreCase))
                     {
                         requestResponse = ProductVariationRequests.FilterProductVariationByNameAndSku(name, color, null, productId);
                         if (!requestResponse.IsSuccessful)
@@ -259,7 +259,7 @@ namespace EcommerceTray.Models
                 // Weight
                 if (AreValuesDifferent(productNotUpdated.ProductValuesVariation.Weight, updatedProduct.ProductValuesVariation.Weight))
                 {
-                    productOverride.Add("Weight", updatedProduct.ProductValuesVariation.Weight);
+                    productOverride.Add("weight", updatedProduct.ProductValuesVariation.Weight);
                 }
 
                 // Length

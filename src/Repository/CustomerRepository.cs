@@ -85,6 +85,7 @@ namespace ECommerceTray.Repository
                     con.Open();
                     using (OracleCommand cmd = new OracleCommand(query, con))
                     {
+                        cmd.BindByName = true;
                         cmd.Parameters.Add("nome", customer.Name);
                         cmd.Parameters.Add("rg", customer.Rg);
                         cmd.Parameters.Add("endereco", customerAddress.CustomerAdressValues.Address);

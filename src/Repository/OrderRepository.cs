@@ -162,9 +162,9 @@ namespace ECommerceTray.Repository
                     conn.Open();
                     using (OracleCommand cmd = new OracleCommand(sql, conn))
                     {
-                        // Values are bound in the same order as the placeholders in the SELECT
-                        // list. The order code and store name appear twice in the SQL, once in the
-                        // list and again in the guard, but each is added only once here.
+                        // The order code and store name appear twice in the SQL, once in the list
+                        // and again in the guard, so the values are bound by name.
+                        cmd.BindByName = true;
                         cmd.Parameters.Add("codigoPedido", order2.Id);
                         // Dates are sent as dd/MM/yyyy text. The time of day is dropped, and the
                         // text is converted to a date by the database session settings.
@@ -256,6 +256,7 @@ namespace ECommerceTray.Repository
                     conn.Open();
                     using (OracleCommand cmd = new OracleCommand(sql, conn))
                     {
+                        cmd.BindByName = true;
                         cmd.Parameters.Add("data", order.OrderValues.Date.ToString("dd/MM/yyyy"));
                         cmd.Parameters.Add("codFormaPagamento", order.OrderValues.PaymentMethodId);
                         cmd.Parameters.Add("formaPagamento", order.OrderValues.PaymentMethod);
@@ -346,6 +347,7 @@ namespace ECommerceTray.Repository
                         string GRADEPRODUTO = FindOrderIds(p.ProductValues.OriginalName, cor != null ? cor.Value : null, tamanho != null ? tamanho.Value : null);
                         using (OracleCommand cmd = new OracleCommand(sql, conn))
                         {
+                            cmd.BindByName = true;
                             // When no grade is found the code is stored as "0". Under the NOT
                             // EXISTS guard, the second unmatched item in the same order is then
                             // skipped as a duplicate.
@@ -455,6 +457,7 @@ namespace ECommerceTray.Repository
                     conn.Open();
                     using (OracleCommand cmd = new OracleCommand(sql, conn))
                     {
+                        cmd.BindByName = true;
                         cmd.Parameters.Add("modalidade", order.OrderValues.Shipment);
                         // The tracking URL is stored in the tracking code column.
                         cmd.Parameters.Add("codigoRastreio", order.OrderValues.TrackingUrl);
