@@ -16,9 +16,9 @@ namespace EcommerceTray.Tests
     /// </summary>
     public static class TestDatabase
     {
-        public static string Create(string rows = null)
+        public static string Create(string rows = null, string path = null)
         {
-            string path = Path.Combine(Path.GetTempPath(), "ecommercetray-" + Guid.NewGuid().ToString("N") + ".db");
+            path = path ?? Path.Combine(Path.GetTempPath(), "ecommercetray-" + Guid.NewGuid().ToString("N") + ".db");
             Global.connectionString = "Data Source=" + path;
             Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql")));
             if (rows != null)
