@@ -147,9 +147,9 @@ namespace EcommerceTray.Models
 
         public static string GetDescription(string description)
         {
-            // Environment.NewLine is replaced first so that "\r\n" becomes one "<br>", not two. A
-            // null description throws here.
-            string retorno = description.Replace(Environment.NewLine, "<br>")
+            // "\r\n" is replaced first so that it becomes one "<br>", not two, whatever the
+            // platform's Environment.NewLine. A null description throws here.
+            string retorno = description.Replace("\r\n", "<br>")
                                         .Replace("\r", "<br>")
                                         .Replace("\n", "<br>");
 
