@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using ECommerceTray.Models;
 using EcommerceTray.Models;
 using EcommerceTray.OtherRequests;
@@ -31,24 +32,15 @@ namespace EcommerceTray.Tests
                 Rows.Product(40, 401, "Tênis " + tag, "Moda " + tag, "Vestuário " + tag, "Calçados " + tag, " ", "TAMANHO", " ", "P", "99.9", "NULL", 3));
         }
 
-        private static ProductValues StoredProduct(long id) =>
-            JsonConvert.DeserializeObject<Models.Product>(ProductRequests.ConsultProductInformation(id.ToString()).Content).ProductValues;
-
-        private static ProductValuesVariation StoredVariation(long id) =>
-            JsonConvert.DeserializeObject<Models.ProductVariation>(ProductVariationRequests.ConsultProductVariationInformation(id).Content).ProductValuesVariation;
-
         private long ProductId(string name) => Models.Product.GetProductByBrandReferenceOrName(name + " " + tag, (name == "Caneca" || name == "Sem Preço" ? "Casa " : "Moda ") + tag);
 
         private long VariationId(string size) =>
             ProductVariation.GetProductByNameAndSku("Camiseta " + tag, "Azul", size, ProductId("Camiseta").ToString(), AuxiliaryEnums.TypeOfProcess.Stock);
 
-        private static string[] Statuses(string table) =>
-            TestDatabase.Query($"SELECT GRADEPRODUTO, STATUS FROM EC_SINC_STATUS WHERE TIPOTABELA = '{table}' ORDER BY ROWID").Select(r => r["GRADEPRODUTO"] + r["STATUS"]).ToArray();
-
         [Fact]
-        public void PassCreatesBrandCategoriesProductsAndVariations()
+        public async Task PassCreatesBrandCategoriesProductsAndVariations()
         {
-            service.EnvioProduto().Wait();
+            await service.EnvioProduto();
 
             Assert.NotEqual(0, Brand.GetBrandId("Moda " + tag));
             long category = Category.GetCategoryId("Vestuário " + tag, 1);
@@ -56,42 +48,42 @@ namespace EcommerceTray.Tests
             long subSubcategory = Category.GetCategoryId("Manga Curta " + tag, 2, subcategory.ToString());
             Assert.NotEqual(0, subSubcategory);
 
-            ProductValues shirt = StoredProduct(ProductId("Camiseta"));
+            ProductValues shirt = Stored.Product(ProductId("Camiseta"));
             Assert.Equal(subSubcategory.ToString(), shirt.CategoryId);
             Assert.Equal(59.9m, shirt.Price);
             Assert.Equal(49.9m, shirt.PromotionalPrice);
             Assert.Equal(2, shirt.Variant.Length);
-            Assert.Equal(new[] { "COR:Azul", "TAMANHO:M" }, StoredVariation(VariationId("M")).Sku.Select(s => s.Type + ":" + s.Value));
-            Assert.Equal(new[] { "COR:Azul", "TAMANHO:G" }, StoredVariation(VariationId("G")).Sku.Select(s => s.Type + ":" + s.Value));
+            Assert.Equal(new[] { "COR:Azul", "TAMANHO:M" }, Stored.Variation(VariationId("M")).Sku.Select(s => s.Type + ":" + s.Value));
+            Assert.Equal(new[] { "COR:Azul", "TAMANHO:G" }, Stored.Variation(VariationId("G")).Sku.Select(s => s.Type + ":" + s.Value));
 
             // The simple product after it is not attached to the previous row's third level.
             long kitchen = Category.GetCategoryId("Cozinha " + tag, 2, Category.GetCategoryId("Casa " + tag, 1).ToString());
-            Assert.Equal(kitchen.ToString(), StoredProduct(ProductId("Caneca")).CategoryId);
+            Assert.Equal(kitchen.ToString(), Stored.Product(ProductId("Caneca")).CategoryId);
 
             // The row without a price creates nothing and, after rows that succeeded, gets "E".
             Assert.Equal(0, ProductId("Sem Preço"));
-            Assert.Equal(new[] { "101S", "102S", "201S", "301E", "401S" }, Statuses("PRODUTOS"));
+            Assert.Equal(new[] { "101S", "102S", "201S", "301E", "401S" }, Stored.Statuses("PRODUTOS"));
         }
 
         [Fact]
-        public void SecondRunSendsNothingAndChangedWeightOrImageReachesTheStore()
+        public async Task SecondRunSendsNothingAndChangedWeightOrImageReachesTheStore()
         {
-            service.EnvioProduto().Wait();
+            await service.EnvioProduto();
             int logLength = File.ReadAllText(Global.logName).Length;
             TestDatabase.Execute("DELETE FROM EC_SINC_STATUS");
 
-            service.EnvioProduto().Wait();
+            await service.EnvioProduto();
             string log = File.ReadAllText(Global.logName).Substring(logLength);
             Assert.DoesNotContain("atualizado", log);
             Assert.DoesNotContain("Images", log);
-            Assert.Equal(new[] { "101S", "102S", "201S", "301E", "401S" }, Statuses("PRODUTOS"));
+            Assert.Equal(new[] { "101S", "102S", "201S", "301E", "401S" }, Stored.Statuses("PRODUTOS"));
 
             TestDatabase.Execute("UPDATE EC_PRODUTOS SET PESO = '0.7', IMAGEMB = 'https://localhost:8443/imagens/b.jpg' WHERE ID IN (10, 20)");
-            service.EnvioProduto().Wait();
-            Assert.Equal("0.7", StoredProduct(ProductId("Caneca")).Weight);
-            Assert.Equal(2, StoredProduct(ProductId("Caneca")).ProductImage.Length);
-            Assert.Equal("0.7", StoredVariation(VariationId("M")).Weight);
-            Assert.Equal(2, StoredVariation(VariationId("M")).VariantImage.Length);
+            await service.EnvioProduto();
+            Assert.Equal("0.7", Stored.Product(ProductId("Caneca")).Weight);
+            Assert.Equal(2, Stored.Product(ProductId("Caneca")).ProductImage.Length);
+            Assert.Equal("0.7", Stored.Variation(VariationId("M")).Weight);
+            Assert.Equal(2, Stored.Variation(VariationId("M")).VariantImage.Length);
         }
 
         [Fact]
@@ -117,9 +109,9 @@ namespace EcommerceTray.Tests
         }
 
         [Fact]
-        public void VariationLookupFallsBackToColourThenSizeExceptForCortamanho()
+        public async Task VariationLookupFallsBackToColourThenSizeExceptForCortamanho()
         {
-            service.EnvioProduto().Wait();
+            await service.EnvioProduto();
             string shirt = ProductId("Camiseta").ToString(), shoe = ProductId("Tênis").ToString();
             var product = AuxiliaryEnums.TypeOfProcess.Product;
 
@@ -127,7 +119,7 @@ namespace EcommerceTray.Tests
             Assert.Equal(0, ProductVariation.GetProductByNameAndSku("Camiseta " + tag, "Azul", "XG", shirt, product, "CORTAMANHO"));
             Assert.Equal(0, ProductVariation.GetProductByNameAndSku("Camiseta " + tag, "Azul", "XG", shirt, AuxiliaryEnums.TypeOfProcess.Stock));
             long size = ProductVariation.GetProductByNameAndSku("Tênis " + tag, "Verde", "P", shoe, product, "TAMANHO");
-            Assert.Equal(new[] { "TAMANHO:P" }, StoredVariation(size).Sku.Select(s => s.Type + ":" + s.Value));
+            Assert.Equal(new[] { "TAMANHO:P" }, Stored.Variation(size).Sku.Select(s => s.Type + ":" + s.Value));
         }
 
         [Fact]
@@ -144,9 +136,9 @@ namespace EcommerceTray.Tests
         }
 
         [Fact]
-        public void RelatedCategoriesFindsNamesOnEitherLevel()
+        public async Task RelatedCategoriesFindsNamesOnEitherLevel()
         {
-            service.EnvioProduto().Wait();
+            await service.EnvioProduto();
             long top = Category.GetCategoryId("Casa " + tag, 1), sub = Category.GetCategoryId("Camisetas " + tag, 2);
 
             Assert.Equal(new[] { top.ToString(), sub.ToString() }, Models.Product.RelatedCategories($"Casa {tag},Camisetas {tag},Nenhuma {tag}"));

@@ -39,15 +39,6 @@ namespace EcommerceTray.Tests
         private long VariationId(string size) =>
             ProductVariation.GetProductByNameAndSku("Camiseta " + tag, "Azul", size, ShirtId.ToString(), AuxiliaryEnums.TypeOfProcess.Stock);
 
-        private static ProductValues StoredProduct(long id) =>
-            JsonConvert.DeserializeObject<Models.Product>(ProductRequests.ConsultProductInformation(id.ToString()).Content).ProductValues;
-
-        private static ProductValuesVariation StoredVariation(long id) =>
-            JsonConvert.DeserializeObject<ProductVariation>(ProductVariationRequests.ConsultProductVariationInformation(id).Content).ProductValuesVariation;
-
-        private static string[] Statuses(string table) =>
-            TestDatabase.Query($"SELECT GRADEPRODUTO, STATUS FROM EC_SINC_STATUS WHERE TIPOTABELA = '{table}' ORDER BY ROWID").Select(r => r["GRADEPRODUTO"] + r["STATUS"]).ToArray();
-
         [Fact]
         public void StockPassSendsTheViewsQuantities()
         {
@@ -56,11 +47,11 @@ namespace EcommerceTray.Tests
                                  "UPDATE EC_PRODUTOS SET QUANTIDADEESTOQUESEMRESERVAS = 30 WHERE GRADEPRODUTO = 201");
             RunCycle();
 
-            Assert.Equal("30", StoredProduct(Models.Product.GetProductByBrandReferenceOrName("Caneca " + tag, "Casa " + tag)).Stock);
-            Assert.Equal("7", StoredVariation(VariationId("M")).Stock);
-            Assert.Equal("5", StoredVariation(VariationId("G")).Stock);
+            Assert.Equal("30", Stored.Product(Models.Product.GetProductByBrandReferenceOrName("Caneca " + tag, "Casa " + tag)).Stock);
+            Assert.Equal("7", Stored.Variation(VariationId("M")).Stock);
+            Assert.Equal("5", Stored.Variation(VariationId("G")).Stock);
             // The grade that the store does not hold is skipped with no status.
-            Assert.Equal(new[] { "101S", "102S", "201S" }, Statuses("ESTOQUE"));
+            Assert.Equal(new[] { "101S", "102S", "201S" }, Stored.Statuses("ESTOQUE"));
         }
 
         [Fact]
@@ -68,16 +59,16 @@ namespace EcommerceTray.Tests
         {
             RunCycle();
             // Prices already up to date count as success.
-            Assert.Equal(new[] { "101S", "102S", "201S" }, Statuses("PRECO"));
+            Assert.Equal(new[] { "101S", "102S", "201S" }, Stored.Statuses("PRECO"));
 
             TestDatabase.Execute("UPDATE EC_PRODUTOS SET PRECODE = 45, PRECOPOR = 40 WHERE GRADEPRODUTO = 201; UPDATE EC_PRODUTOS SET PRECODE = 69.9 WHERE GRADEPRODUTO = 102");
             RunCycle();
 
-            ProductValues mug = StoredProduct(Models.Product.GetProductByBrandReferenceOrName("Caneca " + tag, "Casa " + tag));
+            ProductValues mug = Stored.Product(Models.Product.GetProductByBrandReferenceOrName("Caneca " + tag, "Casa " + tag));
             Assert.Equal(new object[] { 45m, 40m, "2001-01-01", "2035-01-01" }, new object[] { mug.Price, mug.PromotionalPrice, mug.StartPromotion, mug.EndPromotion });
-            Assert.Equal(69.9m, StoredVariation(VariationId("G")).Price);
-            Assert.Equal(59.9m, StoredVariation(VariationId("M")).Price);
-            Assert.Equal(new[] { "101S", "102S", "201S", "101S", "102S", "201S" }, Statuses("PRECO"));
+            Assert.Equal(69.9m, Stored.Variation(VariationId("G")).Price);
+            Assert.Equal(59.9m, Stored.Variation(VariationId("M")).Price);
+            Assert.Equal(new[] { "101S", "102S", "201S", "101S", "102S", "201S" }, Stored.Statuses("PRECO"));
         }
 
         [Fact]

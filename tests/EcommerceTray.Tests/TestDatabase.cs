@@ -1,6 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using ECommerceTray.Models;
+using EcommerceTray.Models;
+using EcommerceTray.Product;
+using EcommerceTray.Product.ProductVariation;
+using Newtonsoft.Json;
 using EcommerceTray;
 using Oracle.ManagedDataAccess.Client;
 using Xunit;
@@ -56,5 +62,18 @@ namespace EcommerceTray.Tests
             }
             return rows;
         }
+    }
+
+    /// <summary>What the store and the status statement hold, read back through the project's own calls.</summary>
+    public static class Stored
+    {
+        public static ProductValues Product(long id) =>
+            JsonConvert.DeserializeObject<Models.Product>(ProductRequests.ConsultProductInformation(id.ToString()).Content).ProductValues;
+
+        public static ProductValuesVariation Variation(long id) =>
+            JsonConvert.DeserializeObject<ProductVariation>(ProductVariationRequests.ConsultProductVariationInformation(id).Content).ProductValuesVariation;
+
+        public static string[] Statuses(string table) =>
+            TestDatabase.Query($"SELECT GRADEPRODUTO, STATUS FROM EC_SINC_STATUS WHERE TIPOTABELA = '{table}' ORDER BY ROWID").Select(r => r["GRADEPRODUTO"] + r["STATUS"]).ToArray();
     }
 }
