@@ -143,13 +143,13 @@ namespace Oracle.ManagedDataAccess.Client
             }
 
             // Oracle's ROWNUM = 1 in a WHERE clause keeps the first row, which SQLite says with LIMIT 1.
-            string text2 = sql.ToString();
+            string statement = sql.ToString();
             var rownum = new Regex(@"\s+AND\s+ROWNUM\s*=\s*1\b", RegexOptions.IgnoreCase);
-            if (rownum.IsMatch(text2))
+            if (rownum.IsMatch(statement))
             {
-                text2 = rownum.Replace(text2, "") + " LIMIT 1";
+                statement = rownum.Replace(statement, "") + " LIMIT 1";
             }
-            command.CommandText = text2;
+            command.CommandText = statement;
             return command;
         }
     }

@@ -244,7 +244,7 @@ class Store
 
     /// <summary>
     /// An item as the store shows it: its images (one per picture source set) and, for a product,
-    /// its variations' ids; numbers that the service reads into non-nullable fields are numbers.
+    /// its variations' ids.
     /// </summary>
     private JsonObject Show(Dictionary<string, JsonObject> items, JsonObject stored)
     {
@@ -254,25 +254,16 @@ class Store
         if (items == Products || items == Variants)
         {
             item[items == Products ? "ProductImage" : "VariantImage"] = new JsonArray(images);
-            item["minimum_stock"] = Number(item["minimum_stock"]);
-            item["illustrative_image"] = null;
-            item["url"] = null;
         }
         if (items == Products)
         {
             item["Variant"] = new JsonArray(Variants.Values.Where(v => Text(v["product_id"]) == Text(item["id"]))
                 .Select(v => (JsonNode)new JsonObject { ["id"] = v["id"]!.DeepClone() }).ToArray());
         }
-        if (items == Variants)
-        {
-            item["dollar_cost_price"] = Number(item["dollar_cost_price"]);
-        }
         return item;
     }
 
     private static string? Text(JsonNode? node) => node is JsonValue value && value.GetValueKind() != JsonValueKind.Null ? value.ToString() : null;
-
-    private static JsonNode Number(JsonNode? node) => decimal.TryParse(Text(node), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var n) ? JsonValue.Create(n) : JsonValue.Create(0);
 
     // Orders: the list is paged; the general view carries the delivery address id, the complete
     // view the customer with addresses, products sold, transactions and status.
