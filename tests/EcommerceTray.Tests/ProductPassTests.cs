@@ -34,8 +34,7 @@ namespace EcommerceTray.Tests
 
         private long ProductId(string name) => Models.Product.GetProductByBrandReferenceOrName(name + " " + tag, (name == "Caneca" || name == "Sem Preço" ? "Casa " : "Moda ") + tag);
 
-        private long VariationId(string size) =>
-            ProductVariation.GetProductByNameAndSku("Camiseta " + tag, "Azul", size, ProductId("Camiseta").ToString(), AuxiliaryEnums.TypeOfProcess.Stock);
+        private long VariationId(string size) => Stored.ShirtVariation(tag, size);
 
         [Fact]
         public async Task PassCreatesBrandCategoriesProductsAndVariations()

@@ -36,8 +36,7 @@ namespace EcommerceTray.Tests
 
         private long ShirtId => Models.Product.GetProductByBrandReferenceOrName("Camiseta " + tag, "Moda " + tag);
 
-        private long VariationId(string size) =>
-            ProductVariation.GetProductByNameAndSku("Camiseta " + tag, "Azul", size, ShirtId.ToString(), AuxiliaryEnums.TypeOfProcess.Stock);
+        private long VariationId(string size) => Stored.ShirtVariation(tag, size);
 
         [Fact]
         public void StockPassSendsTheViewsQuantities()

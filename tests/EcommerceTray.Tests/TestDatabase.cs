@@ -73,6 +73,11 @@ namespace EcommerceTray.Tests
         public static ProductValuesVariation Variation(long id) =>
             JsonConvert.DeserializeObject<ProductVariation>(ProductVariationRequests.ConsultProductVariationInformation(id).Content).ProductValuesVariation;
 
+        /// <summary>The id of the tests' blue shirt ("Camiseta", brand "Moda") variation of that size.</summary>
+        public static long ShirtVariation(string tag, string size) =>
+            ProductVariation.GetProductByNameAndSku("Camiseta " + tag, "Azul", size,
+                Models.Product.GetProductByBrandReferenceOrName("Camiseta " + tag, "Moda " + tag).ToString(), AuxiliaryEnums.TypeOfProcess.Stock);
+
         public static string[] Statuses(string table) =>
             TestDatabase.Query($"SELECT GRADEPRODUTO, STATUS FROM EC_SINC_STATUS WHERE TIPOTABELA = '{table}' ORDER BY ROWID").Select(r => r["GRADEPRODUTO"] + r["STATUS"]).ToArray();
     }
