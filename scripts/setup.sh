@@ -32,7 +32,7 @@ fi
 Kestrel__Certificates__Default__Path="$root/run/storeapi.crt" Kestrel__Certificates__Default__KeyPath="$root/run/storeapi.key" \
   dotnet "$root/stubs/StoreApi/bin/Debug/net10.0/StoreApi.dll" --urls https://127.0.0.1:8443 >"$root/run/storeapi.log" 2>&1 &
 storeapi=$!
-trap 'kill $storeapi 2>/dev/null' EXIT
+trap 'kill $storeapi 2>/dev/null || true' EXIT
 for _ in $(seq 60); do
   curl -s -o /dev/null --cacert "$root/run/storeapi.crt" https://localhost:8443/web_api/auth && break
   sleep 1

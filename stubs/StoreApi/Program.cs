@@ -335,6 +335,9 @@ class Store
             string id = (nextId++).ToString();
             order["id"] = id;
             order["ProductsSold"] ??= new JsonArray();
+            // Every store order carries has_payment and an OrderStatus; a new one takes its status from the order's.
+            order["has_payment"] ??= "0";
+            order["OrderStatus"] ??= new JsonObject { ["id"] = "0", ["status"] = Text(order["status"]), ["description"] = Text(order["status"]) };
             Orders[id] = order;
             return Answer(201, "Pedido criado", id);
         }
