@@ -70,6 +70,9 @@ namespace Oracle.ManagedDataAccess.Client
 
     public sealed class OracleCommand : IDisposable
     {
+        // Oracle's ROWNUM = 1 in a WHERE clause keeps the first row, which SQLite says with LIMIT 1.
+        private static readonly Regex Rownum = new Regex(@"\s+AND\s+ROWNUM\s*=\s*1\b", RegexOptions.IgnoreCase);
+
         private readonly string commandText;
         private readonly OracleConnection connection;
 
@@ -142,12 +145,10 @@ namespace Oracle.ManagedDataAccess.Client
                 }
             }
 
-            // Oracle's ROWNUM = 1 in a WHERE clause keeps the first row, which SQLite says with LIMIT 1.
             string statement = sql.ToString();
-            var rownum = new Regex(@"\s+AND\s+ROWNUM\s*=\s*1\b", RegexOptions.IgnoreCase);
-            if (rownum.IsMatch(statement))
+            if (Rownum.IsMatch(statement))
             {
-                statement = rownum.Replace(statement, "") + " LIMIT 1";
+                statement = Rownum.Replace(statement, "") + " LIMIT 1";
             }
             command.CommandText = statement;
             return command;
