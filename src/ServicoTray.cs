@@ -24,6 +24,7 @@ namespace EcommerceTray
         /// </summary>
         public bool isRunning;
         private System.ComponentModel.IContainer components;
+        private Timer serverTime;
 
         public ServicoTray()
         {
@@ -35,7 +36,7 @@ namespace EcommerceTray
             Log.AddLog("SERVIÇO INICIALIZADO");
             // The one-second interval is only a polling tick; real syncs are spaced by how long
             // each run takes.
-            Timer serverTime = new Timer()
+            serverTime = new Timer()
             {
                 Interval = 1000
             };
@@ -647,6 +648,7 @@ namespace EcommerceTray
 
         protected override void OnStop()
         {
+            serverTime.Stop();
             Log.AddLog("SERVIÇO PARADO");
         }
 

@@ -57,13 +57,18 @@ namespace EcommerceTray.Models
 
         /// <summary>
         /// Lists only fields whose local value differs from the shop's, keyed by API field name; an
-        /// empty list means nothing to update.
+        /// empty list means nothing to update, or that the shop's brand could not be read.
         /// </summary>
         public static List<KeyValuePair<string, object>> CompareBrands(long id, Brand brand)
         {
             var attributes = new List<KeyValuePair<string, object>>();
 
             var response = BrandRequests.GetBrandById(id);
+
+            if (!response.IsSuccessful)
+            {
+                return attributes;
+            }
 
             var currentBrand = JsonConvert.DeserializeObject<Brand>(response.Content);
 

@@ -276,7 +276,8 @@ namespace EcommerceTray.Models
 
                 // Se promotionalPriceThisSeted estiver vazio (preço vazio do GetProductStock)
                 // E o produto da plataforma tiver maior que '0' (já está em promoção, precisa setar '0')
-                else if(promotionalPriceThisSeted == 0 && productNotUpdated.ProductValues.PromotionalPrice > 0)
+                // A blank promotional price counts only on a row that has a price.
+                else if((promotionalPriceThisSeted == 0 || (promotionalPriceThisSeted == null && priceThisSeted > 0)) && productNotUpdated.ProductValues.PromotionalPrice > 0)
                 {
                     // Null values are sent explicitly so the platform clears the promotion fields,
                     // not merely leaves them as they are.
@@ -558,7 +559,7 @@ namespace EcommerceTray.Models
                 {
                     // Some image hosts reject requests that carry no browser-like User-Agent.
                     client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0"); // Para simular um navegador
-                    HttpResponseMessage response = await client.GetAsync(fullUrl);
+                    using HttpResponseMessage response = await client.GetAsync(fullUrl);
 
                     // A URL counts as available only when the request succeeds and the
                     // Content-Type starts with "image". A page served with status 200 as text/html
@@ -590,10 +591,10 @@ namespace EcommerceTray.Models
                 return true;
             }
 
-            // Returns the result of SequenceEqual on both arrays sorted, so equal sets give true
-            // regardless of order. Updated null or empty gives false; platform null with a
-            // non-empty updated list gives true.
-            return relatedCategoriesNotUpdated.OrderBy(x => x).SequenceEqual(relatedCategoriesUpdated.OrderBy(x => x));
+            // Both arrays are compared sorted, so equal sets give false regardless of order.
+            // Updated null or empty gives false; platform null with a non-empty updated list gives
+            // true.
+            return !relatedCategoriesNotUpdated.OrderBy(x => x).SequenceEqual(relatedCategoriesUpdated.OrderBy(x => x));
         }
 
         /// <summary>
@@ -648,7 +649,7 @@ namespace EcommerceTray.Models
                     {
                         comando.Parameters.Add(new Oracle.ManagedDataAccess.Client.OracleParameter("ID", id));
 
-                        var reader = comando.ExecuteReader();
+                        using var reader = comando.ExecuteReader();
 
                         // All rows are read and IMAGEMA..IMAGEMJ are added in column order,
                         // skipping blanks, so the list order sets which image becomes

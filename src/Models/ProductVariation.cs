@@ -552,8 +552,8 @@ namespace EcommerceTray.Models
                     productOverride.Add("end_promotion", new DateTime(2035, 1, 1).ToString("yyyy-MM-dd"));
                 }
 
-                // Promotional Price on promotional
-                else if (newPromotionalPrice != null && newPromotionalPrice == 0 && productNotUpdated.ProductValuesVariation.PromotionalPrice > 0)
+                // Promotional Price on promotional; a blank one counts only on a row that has a price
+                else if ((newPromotionalPrice == 0 || (newPromotionalPrice == null && newPrice > 0)) && productNotUpdated.ProductValuesVariation.PromotionalPrice > 0)
                 {
                     productOverride.Add("promotional_price", null);
                     productOverride.Add("start_promotion", null);

@@ -32,8 +32,7 @@ namespace EcommerceTray.Order
 
 		public static IRestResponse GetOrderCompleteInfo(string id)
 		{
-			// The id sits between two "complete" path segments.
-			var client = new RestClient("https://" + Global.apiAddress + "/orders/complete/" + id + "/complete?access_token=" + Global.acessToken);
+			var client = new RestClient("https://" + Global.apiAddress + "/orders/" + id + "/complete?access_token=" + Global.acessToken);
 			client.Timeout = -1;
 			var request = new RestRequest(Method.GET);
 			IRestResponse response = client.Execute(request);
@@ -97,15 +96,17 @@ namespace EcommerceTray.Order
 			client.Timeout = -1;
 			var request = new RestRequest(Method.POST);
 
-			// Every item reuses the same parameter names, so several products in one call produce
-			// repeated keys in the form body. OriginalPlace is sent as original_price.
+			// Each item's parameter names carry its index in the list. OriginalPlace is sent as
+			// original_price.
+			int i = 0;
 			foreach (ProductsSold pair in listIncludeProducts)
 			{
-				request.AddParameter("[\"ProductsSold\"][\"product_id\"]", pair.ProductId);
-				request.AddParameter("[\"ProductsSold\"][\"variant_id\"]", pair.VariantId);
-				request.AddParameter("[\"ProductsSold\"][\"price\"]", pair.Price);
-				request.AddParameter("[\"ProductsSold\"][\"original_price\"]", pair.OriginalPlace);
-				request.AddParameter("[\"ProductsSold\"][\"quantity\"]", pair.Quantity);
+				request.AddParameter("[\"ProductsSold\"][" + i + "][\"product_id\"]", pair.ProductId);
+				request.AddParameter("[\"ProductsSold\"][" + i + "][\"variant_id\"]", pair.VariantId);
+				request.AddParameter("[\"ProductsSold\"][" + i + "][\"price\"]", pair.Price);
+				request.AddParameter("[\"ProductsSold\"][" + i + "][\"original_price\"]", pair.OriginalPlace);
+				request.AddParameter("[\"ProductsSold\"][" + i + "][\"quantity\"]", pair.Quantity);
+				i++;
 			}
 
 			Console.WriteLine(client.Execute(request).Content);

@@ -71,9 +71,7 @@ namespace EcommerceTray.OtherRequests
 		/// <returns></returns>
 		public static IRestResponse GetBrandByName(string name)
 		{
-			// The name is concatenated without encoding, so an '&' or a space in it changes the
-			// query.
-			RestClient client = new RestClient("https://" + Global.apiAddress + "/products/brands/?access_token=" + Global.acessToken + "&brand=" + name);
+			RestClient client = new RestClient("https://" + Global.apiAddress + "/products/brands/?access_token=" + Global.acessToken + "&brand=" + Uri.EscapeDataString(name));
 			client.Timeout = -1;
 			RestRequest request = new RestRequest(Method.GET);
 			IRestResponse response = client.Execute(request);
@@ -174,8 +172,8 @@ namespace EcommerceTray.OtherRequests
 
 		public static IRestResponse GetCategoryByNameAndParentCategory(string name, string parentCategory)
 		{
-			// Neither value is encoded. A null parentCategory sends an empty parent_id.
-			var client = new RestClient("https://" + Global.apiAddress + "/categories/?access_token=" + Global.acessToken + "&name=" + name + "&parent_id=" + parentCategory);
+			// The name is encoded, the parent id is not. A null parentCategory sends an empty parent_id.
+			var client = new RestClient("https://" + Global.apiAddress + "/categories/?access_token=" + Global.acessToken + "&name=" + Uri.EscapeDataString(name) + "&parent_id=" + parentCategory);
 			client.Timeout = -1;
 			var request = new RestRequest(Method.GET);
 			IRestResponse response = client.Execute(request);
@@ -221,7 +219,7 @@ namespace EcommerceTray.OtherRequests
 
 		public static IRestResponse GetCategoryByName(string name)
 		{
-			var client = new RestClient("https://" + Global.apiAddress + "/categories/?access_token=" + Global.acessToken + "&name=" + name);
+			var client = new RestClient("https://" + Global.apiAddress + "/categories/?access_token=" + Global.acessToken + "&name=" + Uri.EscapeDataString(name));
 			client.Timeout = -1;
 			var request = new RestRequest(Method.GET);
 			IRestResponse response = client.Execute(request);

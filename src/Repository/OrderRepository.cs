@@ -247,7 +247,7 @@ namespace ECommerceTray.Repository
                               FROM DUAL 
                               WHERE NOT EXISTS 
                               (SELECT CODIGO_PEDIDO FROM temp_ec_transacao WHERE CODIGO_PEDIDO = :CODIGOPEDIDO 
-                              AND NOME_LOJA = :nomeLoja AND IDENT != :CODIGOPEDIDO)";
+                              AND NOME_LOJA = :nomeLoja AND NVL(IDENT, ' ') != :CODIGOPEDIDO)";
             
             try 
             {
@@ -327,7 +327,8 @@ namespace ECommerceTray.Repository
                                     WHERE NOT EXISTS 
                                     (SELECT CODIGO FROM temp_ec_itens 
                                      WHERE CODIGO_PEDIDO = :codigoPedido AND 
-                                     NOME_LOJA = :nomeLoja AND CODIGO = :codigo)";
+                                     NOME_LOJA = :nomeLoja AND CODIGO = :codigo AND PRODUTO_CODIGO = :produtoCodigo AND
+                                     NVL(COR, ' ') = NVL(:cor, ' ') AND NVL(TAMANHO, ' ') = NVL(:tamanho, ' '))";
                 using (OracleConnection conn = new OracleConnection(Global.connectionString))
                 {
                     conn.Open();
@@ -348,9 +349,8 @@ namespace ECommerceTray.Repository
                         using (OracleCommand cmd = new OracleCommand(sql, conn))
                         {
                             cmd.BindByName = true;
-                            // When no grade is found the code is stored as "0". Under the NOT
-                            // EXISTS guard, the second unmatched item in the same order is then
-                            // skipped as a duplicate.
+                            // When no grade is found the code is stored as "0"; the NOT EXISTS
+                            // guard then tells such items apart by product, colour and size.
                             cmd.Parameters.Add("codigo", string.IsNullOrEmpty(GRADEPRODUTO) ? "0" : GRADEPRODUTO);
                             cmd.Parameters.Add("produtoCodigo", p.ProductValues.Id);
                             cmd.Parameters.Add("codigoCor", null);

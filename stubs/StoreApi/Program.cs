@@ -34,7 +34,7 @@ api.MapPost("/variants/{id}/images", async (string id, HttpRequest request) => s
 
 api.MapGet("/orders", (int? page) => store.ListOrders(page ?? 1));
 api.MapGet("/orders/{id}", (string id) => store.GeneralOrder(id));
-api.MapGet("/orders/complete/{id}/complete", (string id) => store.CompleteOrder(id));
+api.MapGet("/orders/{id}/complete", (string id) => store.CompleteOrder(id));
 api.MapPost("/orders", async (HttpRequest request) => store.CreateOrder(await ReadBody(request)));
 api.MapPut("/orders/cancel/{id}", (string id) => store.CancelOrder(id));
 api.MapPut("/orders/excludeProduct/{id}/{productId}", (string id, string productId) => store.ExcludeProduct(id, productId));
@@ -373,7 +373,7 @@ class Store
         }
     }
 
-    /// <summary>Form fields ["ProductsSold"]["field"], repeated once per product included.</summary>
+    /// <summary>Form fields ["ProductsSold"][index]["field"], index 0, 1, ... per product included.</summary>
     public IResult IncludeProduct(string id, IFormCollection form)
     {
         lock (gate)
@@ -382,16 +382,14 @@ class Store
             {
                 return Answer(404, "Não encontrado", id);
             }
-            string[] Field(string name) => form[$"[\"ProductsSold\"][\"{name}\"]"].Select(v => v ?? "").ToArray();
-            var productIds = Field("product_id");
             var sold = (order["ProductsSold"] ??= new JsonArray()).AsArray();
-            for (int i = 0; i < productIds.Length; i++)
+            for (int i = 0; form.ContainsKey($"[\"ProductsSold\"][{i}][\"product_id\"]"); i++)
             {
-                string? Value(string name) => Field(name).ElementAtOrDefault(i);
+                string? Value(string name) => form[$"[\"ProductsSold\"][{i}][\"{name}\"]"].ToString();
                 sold.Add(new JsonObject
                 {
-                    ["id"] = productIds[i],
-                    ["product_id"] = productIds[i],
+                    ["id"] = Value("product_id"),
+                    ["product_id"] = Value("product_id"),
                     ["variant_id"] = Value("variant_id"),
                     ["price"] = Value("price"),
                     ["original_price"] = Value("original_price"),

@@ -30,24 +30,29 @@ namespace EcommerceTray.Tests
         [Fact]
         public void BrandCalls()
         {
-            long id = Convert.ToInt64(NewId(BrandRequests.NewBrand(new Brand("Marca " + tag, "marca-" + tag))));
+            long id = Convert.ToInt64(NewId(BrandRequests.NewBrand(new Brand("Marca & " + tag, "marca-" + tag))));
             Assert.Contains(id.ToString(), Ids(BrandRequests.BrandList(), "Brands", "Brand"));
-            Assert.Equal("Marca " + tag, JsonConvert.DeserializeObject<Brand>(BrandRequests.GetBrandById(id).Content).BrandValues.Name);
+            Assert.Equal("Marca & " + tag, JsonConvert.DeserializeObject<Brand>(BrandRequests.GetBrandById(id).Content).BrandValues.Name);
+            Assert.Equal(id, Brand.GetBrandId("Marca & " + tag));
 
-            Assert.True(BrandRequests.UpdateBrand(id, new Brand("Marca " + tag, "novo-" + tag)).IsSuccessful);
-            Assert.Empty(Brand.CompareBrands(id, new Brand("Marca " + tag, "novo-" + tag)));
+            Assert.True(BrandRequests.UpdateBrand(id, new Brand("Marca & " + tag, "novo-" + tag)).IsSuccessful);
+            Assert.Empty(Brand.CompareBrands(id, new Brand("Marca & " + tag, "novo-" + tag)));
             Assert.Equal(new[] { "slug:outro", "name:Outra" },
                 Brand.CompareBrands(id, new Brand("Outra", "outro")).Select(p => p.Key + ":" + p.Value));
 
             Assert.True(BrandRequests.DeleteBrand(id).IsSuccessful);
             Assert.False(BrandRequests.GetBrandById(id).IsSuccessful);
+            // A brand that can't be read gives nothing to update.
+            Assert.Empty(Brand.CompareBrands(id, new Brand("Outra", "outro")));
         }
 
         [Fact]
         public void CategoryCalls()
         {
-            string id = NewId(CategoryRequests.NewCategory(new Category { CategoryValues = new CategoryValues { Name = "Categoria " + tag } }));
+            string id = NewId(CategoryRequests.NewCategory(new Category { CategoryValues = new CategoryValues { Name = "Categoria & " + tag } }));
             Assert.Contains(id, Ids(CategoryRequests.CategoryList(1), "Categories", "Category"));
+            string child = NewId(CategoryRequests.NewCategory(new Category { CategoryValues = new CategoryValues { Name = "Sub & " + tag, ParentId = id } }));
+            Assert.Equal(new[] { id, child }, new[] { Category.GetCategoryId("Categoria & " + tag, 1), Category.GetCategoryId("Sub & " + tag, 2, id) }.Select(c => c.ToString()));
 
             Assert.True(CategoryRequests.DeleteCategory(Convert.ToInt64(id)).IsSuccessful);
             Assert.False(CategoryRequests.ConsultCategoryInformation(id).IsSuccessful);

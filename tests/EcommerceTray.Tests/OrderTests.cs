@@ -57,6 +57,16 @@ namespace EcommerceTray.Tests
 
             Assert.Equal("PAGO " + tag, Rows("SELECT DES_LOJA_STATUS_PEDIDO FROM TEMP_EC_PEDIDOS WHERE CODIGO_PEDIDO = '5002'"));
             Assert.Equal("1", Rows("SELECT COUNT(*) FROM TEMP_EC_ITENS WHERE CODIGO_PEDIDO = '5002'"));
+            Assert.Equal("1", Rows("SELECT COUNT(*) FROM TEMP_EC_TRANSACAO WHERE CODIGO_PEDIDO = '5002'"));
+
+            // Items whose grade is not found are kept apart by product and size, and saved once.
+            ProductSold Item(string product, string size) => new ProductSold
+            {
+                ProductValues = new ECommerceTray.ProductValues { Id = product, OriginalName = "Sem Grade", OrderId = "9001", Skus = new[] { new ECommerceTray.Sku { Type = "Tamanho", Value = size } } }
+            };
+            new OrderRepository().SaveOrderItems(new[] { Item("21", "P"), Item("21", "M"), Item("22", "P") });
+            new OrderRepository().SaveOrderItems(new[] { Item("21", "P") });
+            Assert.Equal("0|21|M / 0|21|P / 0|22|P", Rows("SELECT CODIGO, PRODUTO_CODIGO, TAMANHO FROM TEMP_EC_ITENS WHERE CODIGO_PEDIDO = '9001' ORDER BY 2, 3"));
         }
 
         [Fact]
@@ -85,10 +95,15 @@ namespace EcommerceTray.Tests
             requests.UpdateOrder(id, new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("status", "EM SEPARAÇÃO") });
             Assert.Equal("EM SEPARAÇÃO", General(id).Status);
 
-            requests.IncludeProductInOrder(id, new List<ProductsSold> { new ProductsSold { ProductId = "11", VariantId = "7", Price = "59.90", OriginalPlace = "59.90", Quantity = "2" } });
-            Assert.Equal("11|2|59.90", string.Join(" / ", Complete(id).ProductsSold.Select(p => $"{p.ProductValues.Id}|{p.ProductValues.Quantity}|{p.ProductValues.Price}")));
+            requests.IncludeProductInOrder(id, new List<ProductsSold>
+            {
+                new ProductsSold { ProductId = "11", VariantId = "7", Price = "59.90", OriginalPlace = "59.90", Quantity = "2" },
+                new ProductsSold { ProductId = "12", VariantId = "", Price = "39.90", OriginalPlace = "39.90", Quantity = "1" }
+            });
+            Assert.Equal("11|2|59.90 / 12|1|39.90", string.Join(" / ", Complete(id).ProductsSold.Select(p => $"{p.ProductValues.Id}|{p.ProductValues.Quantity}|{p.ProductValues.Price}")));
 
             requests.DeleteProductInOrder(id, "11");
+            requests.DeleteProductInOrder(id, "12");
             Assert.Empty(Complete(id).ProductsSold);
 
             requests.CancelOrder(id);

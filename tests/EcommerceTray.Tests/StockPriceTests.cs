@@ -84,6 +84,9 @@ namespace EcommerceTray.Tests
             Assert.Equal(new object[] { null, null, null }, Models.Product.CompareProductOnlyPrice(shirt, "59.9", "59.9").Values);
             Assert.Equal(new object[] { null, null, null }, ProductVariation.CompareProductVariationOnlyPrice(variation, "59.9", "59.9").Values);
 
+            // A blank promotional price clears the store's promotion on a row with a price only.
+            Assert.Equal(new object[] { null, null, null }, Models.Product.CompareProductOnlyPrice(shirt, "59.9", "").Values);
+            Assert.Equal(new object[] { null, null, null }, ProductVariation.CompareProductVariationOnlyPrice(variation, "59.9", " ").Values);
             Assert.Empty(Models.Product.CompareProductOnlyPrice(shirt, "", ""));
             Assert.Empty(ProductVariation.CompareProductVariationOnlyPrice(variation, " ", ""));
         }
