@@ -40,12 +40,8 @@ namespace ECommerceTray.Models
         [Newtonsoft.Json.JsonProperty("display_name")]
         public string DisplayName { get; set; }
 
-        /// <summary>
-        /// This property is bound to the JSON key "font_color" despite its name; renaming the
-        /// property is harmless, but changing the key would stop the colour from being read.
-        /// </summary>
         [Newtonsoft.Json.JsonProperty("font_color")]
-        public string FontName { get; set; }
+        public string FontColor { get; set; }
     }
 
     /// <summary>

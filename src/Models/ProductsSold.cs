@@ -17,11 +17,8 @@ namespace EcommerceTray.Models
         [JsonProperty("price")]
         public string Price { get; set; }
 
-        /// <summary>
-        /// The JSON key "original_price" is bound by the attribute, not by the property name.
-        /// </summary>
         [JsonProperty("original_price")]
-        public string OriginalPlace { get; set; }
+        public string OriginalPrice { get; set; }
 
         [JsonProperty("quantity")]
         public string Quantity { get; set; }

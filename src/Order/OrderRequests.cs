@@ -96,16 +96,15 @@ namespace EcommerceTray.Order
 			client.Timeout = -1;
 			var request = new RestRequest(Method.POST);
 
-			// Each item's parameter names carry its index in the list. OriginalPlace is sent as
-			// original_price.
+			// Each item's parameter names carry its index in the list.
 			int i = 0;
-			foreach (ProductsSold pair in listIncludeProducts)
+			foreach (ProductsSold product in listIncludeProducts)
 			{
-				request.AddParameter("[\"ProductsSold\"][" + i + "][\"product_id\"]", pair.ProductId);
-				request.AddParameter("[\"ProductsSold\"][" + i + "][\"variant_id\"]", pair.VariantId);
-				request.AddParameter("[\"ProductsSold\"][" + i + "][\"price\"]", pair.Price);
-				request.AddParameter("[\"ProductsSold\"][" + i + "][\"original_price\"]", pair.OriginalPlace);
-				request.AddParameter("[\"ProductsSold\"][" + i + "][\"quantity\"]", pair.Quantity);
+				request.AddParameter("[\"ProductsSold\"][" + i + "][\"product_id\"]", product.ProductId);
+				request.AddParameter("[\"ProductsSold\"][" + i + "][\"variant_id\"]", product.VariantId);
+				request.AddParameter("[\"ProductsSold\"][" + i + "][\"price\"]", product.Price);
+				request.AddParameter("[\"ProductsSold\"][" + i + "][\"original_price\"]", product.OriginalPrice);
+				request.AddParameter("[\"ProductsSold\"][" + i + "][\"quantity\"]", product.Quantity);
 				i++;
 			}
 

@@ -97,8 +97,8 @@ namespace EcommerceTray.Tests
 
             requests.IncludeProductInOrder(id, new List<ProductsSold>
             {
-                new ProductsSold { ProductId = "11", VariantId = "7", Price = "59.90", OriginalPlace = "59.90", Quantity = "2" },
-                new ProductsSold { ProductId = "12", VariantId = "", Price = "39.90", OriginalPlace = "39.90", Quantity = "1" }
+                new ProductsSold { ProductId = "11", VariantId = "7", Price = "59.90", OriginalPrice = "59.90", Quantity = "2" },
+                new ProductsSold { ProductId = "12", VariantId = "", Price = "39.90", OriginalPrice = "39.90", Quantity = "1" }
             });
             Assert.Equal("11|2|59.90 / 12|1|39.90", string.Join(" / ", Complete(id).ProductsSold.Select(p => $"{p.ProductValues.Id}|{p.ProductValues.Quantity}|{p.ProductValues.Price}")));
 
