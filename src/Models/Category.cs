@@ -26,8 +26,9 @@ namespace EcommerceTray.Models
         {
             IRestResponse response = new RestResponse();
 
-            // Type 1 searches by name alone; any other value also filters by parent category.
-            if (type == 1)
+            // A top-level category is searched by name alone; any other type also filters by parent
+            // category.
+            if (type == (int)AuxiliaryEnums.CategorySubCategory.Category)
                 response = CategoryRequests.GetCategoryByName(name);
             else
                 response = CategoryRequests.GetCategoryByNameAndParentCategory(name, parentCategory);

@@ -21,7 +21,7 @@ namespace EcommerceTray.Models
             Product product = null;
             try
             {
-                Stock stock = Stock.GetProductStock(Convert.ToInt64(productReader["ID"]), 1);
+                Stock stock = Stock.GetProductStock(Convert.ToInt64(productReader["ID"]), (int)AuxiliaryEnums.ProductSubProduct.Product);
 
                 // If the image query fails, GetProductImages returns null, images.Count then
                 // throws, and the catch below makes this method return null.
@@ -168,18 +168,18 @@ namespace EcommerceTray.Models
 
         public static string[] RelatedCategories(string categories)
         {
-            // Each comma-separated name is looked up with argument 1 first and then argument 2,
-            // and names that resolve to 0 are dropped. Names are not trimmed, so "a, b" looks up "
-            // b" with the space.
+            // Each comma-separated name is looked up as a category first and then as a
+            // subcategory, and names that resolve to 0 are dropped. Names are not trimmed, so
+            // "a, b" looks up " b" with the space.
             var splitCategories = categories.Split(',').ToList();
             List<string> categoriesReturn = new List<string>();
 
             foreach(var category in splitCategories)
             {
-                long id = Category.GetCategoryId(category, 1);
+                long id = Category.GetCategoryId(category, (int)AuxiliaryEnums.CategorySubCategory.Category);
                 if(id == 0)
                 {
-                    id = Category.GetCategoryId(category, 2);
+                    id = Category.GetCategoryId(category, (int)AuxiliaryEnums.CategorySubCategory.SubCategory);
                 }
 
                 if (id != 0)

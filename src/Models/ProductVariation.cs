@@ -26,7 +26,7 @@ namespace EcommerceTray.Models
         public static ProductVariation NewProduct(OracleDataReader variationProductReader, long productId, AuxiliaryEnums.CreateOrEdit createOrEdit)
         {
             // The grade product code in the row keys the stock and price lookup.
-            Stock enhancedProductStock = Stock.GetProductStock(Convert.ToInt64(variationProductReader["GRADEPRODUTO"]), 2);
+            Stock enhancedProductStock = Stock.GetProductStock(Convert.ToInt64(variationProductReader["GRADEPRODUTO"]), (int)AuxiliaryEnums.ProductSubProduct.SubProduct);
 
             if (createOrEdit == AuxiliaryEnums.CreateOrEdit.Create)
             {

@@ -23,8 +23,8 @@ namespace EcommerceTray.Models
         public string Marca { get; set; }
 
         /// <summary>
-        /// Returns the first row only, or null when the view yields none; tipo 1 reads the product
-        /// view and tipo 2 the variation view.
+        /// Returns the first row only, or null when the view yields none; tipo Product reads the
+        /// product view and tipo SubProduct the variation view.
         /// </summary>
         public static Stock GetProductStock(long id, int tipo)
         {
@@ -32,14 +32,13 @@ namespace EcommerceTray.Models
             using (OracleConnection con = new OracleConnection(Global.connectionString))
             {
                 string query = "";
-                // Any tipo other than 1 or 2 leaves the query empty, so the command has no SQL to
-                // run.
-                if (tipo == 1)
+                // Any other tipo leaves the query empty, so the command has no SQL to run.
+                if (tipo == (int)AuxiliaryEnums.ProductSubProduct.Product)
                 {
                     // Grade
                     query = Global.databaseViewStockProduct;
                 }
-                if (tipo == 2)
+                if (tipo == (int)AuxiliaryEnums.ProductSubProduct.SubProduct)
                 {
                     // Grade Cor
                     query = Global.databaseViewStockProductVariation;
