@@ -154,15 +154,13 @@ namespace EcommerceTray
                             }
                             else
                             {
-                                IRestResponse responseCategoryUpdate = new RestResponse();
-
                                 // Returns only the fields that differ; an empty dictionary means
                                 // no update request is sent.
                                 Dictionary<string, object> categoryValues = Models.Category.CompareCategories(categoryId.ToString(), Models.Category.NewCategory(reader));
 
                                 if (categoryValues.Count > 0)
                                 {
-                                    responseCategoryUpdate = CategoryRequests.UpdateCategory(categoryId.ToString(), categoryValues);
+                                    IRestResponse responseCategoryUpdate = CategoryRequests.UpdateCategory(categoryId.ToString(), categoryValues);
 
                                     Response responseContentCategoryUpdate = JsonConvert.DeserializeObject<Response>(responseCategoryUpdate.Content);
 
@@ -197,14 +195,12 @@ namespace EcommerceTray
                             }
                             else
                             {
-                                IRestResponse responseSubCategoryUpdate = new RestResponse();
-
                                 Dictionary<string, object> subCategoryValues = Models.Category.
                                         CompareCategories(subcategoryId.ToString(), Models.Category.NewSubcategory(reader, categoryId));
 
                                 if (subCategoryValues.Count > 0)
                                 {
-                                    responseSubCategoryUpdate = CategoryRequests.UpdateCategory(subcategoryId.ToString(), subCategoryValues);
+                                    IRestResponse responseSubCategoryUpdate = CategoryRequests.UpdateCategory(subcategoryId.ToString(), subCategoryValues);
 
                                     Response responseContentSubCategoryUpdate = JsonConvert.DeserializeObject<Response>(responseSubCategoryUpdate.Content);
 
@@ -240,15 +236,13 @@ namespace EcommerceTray
                                 }
                                 else
                                 {
-                                    IRestResponse responseSubSubCategoryUpdate = new RestResponse();
-
                                     Dictionary<string, object> subSubCategoryValues = Models.Category.
                                             CompareCategories(subSubcategoryId.ToString(),
                                             Models.Category.NewSubSubcategory(reader, subcategoryId));
 
                                     if (subSubCategoryValues.Count > 0)
                                     {
-                                        responseSubSubCategoryUpdate = CategoryRequests.UpdateCategory(subSubcategoryId.ToString(), subSubCategoryValues);
+                                        IRestResponse responseSubSubCategoryUpdate = CategoryRequests.UpdateCategory(subSubcategoryId.ToString(), subSubCategoryValues);
 
                                         Response responseContentSubSubCategoryUpdate = JsonConvert.DeserializeObject<Response>(responseSubSubCategoryUpdate.Content);
 

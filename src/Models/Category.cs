@@ -24,7 +24,7 @@ namespace EcommerceTray.Models
         /// </summary>
         public static long GetCategoryId(string name, int type, string parentCategory = null)
         {
-            IRestResponse response = new RestResponse();
+            IRestResponse response;
 
             // A top-level category is searched by name alone; any other type also filters by parent
             // category.

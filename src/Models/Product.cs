@@ -219,7 +219,7 @@ namespace EcommerceTray.Models
                     return 0;
                 }
 
-                Product retorno = (Newtonsoft.Json.JsonConvert.DeserializeObject<Product>(jsonResponse["Products"][0].ToString()));
+                Product retorno = Newtonsoft.Json.JsonConvert.DeserializeObject<Product>(jsonResponse["Products"][0].ToString());
 
                 return Convert.ToInt64(retorno.ProductValues.Id);
             }
@@ -551,15 +551,13 @@ namespace EcommerceTray.Models
                 return null;
             }
 
-            string fullUrl = baseUrl;
-
             try
             {
                 using (HttpClient client = new HttpClient())
                 {
                     // Some image hosts reject requests that carry no browser-like User-Agent.
                     client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0"); // Para simular um navegador
-                    using HttpResponseMessage response = await client.GetAsync(fullUrl);
+                    using HttpResponseMessage response = await client.GetAsync(baseUrl);
 
                     // A URL counts as available only when the request succeeds and the
                     // Content-Type starts with "image". A page served with status 200 as text/html
@@ -567,7 +565,7 @@ namespace EcommerceTray.Models
                     if (response.IsSuccessStatusCode &&
                         (response.Content.Headers.ContentType?.MediaType.StartsWith("image") ?? false))
                     {
-                        return fullUrl;
+                        return baseUrl;
                     }
                 }
             }
@@ -604,7 +602,7 @@ namespace EcommerceTray.Models
         static int GetNumberOfImages(Product product)
         {
             int cont = 1;
-            Type productType = product.GetType().GetProperty("ProductValues").GetValue(product).GetType();
+            Type productType = product.ProductValues.GetType();
             for (; cont <= 10; cont++)
             {
                 if (String.IsNullOrEmpty(Convert.ToString(productType.GetProperty("PictureSource" + cont.ToString()).GetValue(product.ProductValues))))

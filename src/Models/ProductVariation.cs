@@ -431,8 +431,6 @@ namespace EcommerceTray.Models
             if (string.IsNullOrWhiteSpace(baseUrl))
                 return null;
 
-            string fullUrl = baseUrl;
-
             try
             {
                 using (HttpClient client = new HttpClient())
@@ -441,13 +439,13 @@ namespace EcommerceTray.Models
                     // default.
                     client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0");
 
-                    HttpResponseMessage response = await client.GetAsync(fullUrl);
+                    HttpResponseMessage response = await client.GetAsync(baseUrl);
 
                     if (response.IsSuccessStatusCode)
                     {
                         if (response.Content.Headers.ContentType?.MediaType.StartsWith("image") == true)
                         {
-                            return fullUrl;
+                            return baseUrl;
                         }
                     }
                 }
@@ -468,7 +466,7 @@ namespace EcommerceTray.Models
         private static int GetNumberOfImages(ProductVariation product)
         {
             var i = 1;
-            var productModel = product.GetType().GetProperty("ProductValuesVariation").GetValue(product).GetType();
+            var productModel = product.ProductValuesVariation.GetType();
 
             for (; i <= 10; i++)
             {

@@ -49,9 +49,8 @@ namespace EcommerceTray.Models
                 {
                     // Binds the ":ID" placeholder that the configured view query is expected to
                     // contain.
-                    cmd.Parameters.Add(new OracleParameter("ID", Convert.ToInt64(id)));
-                    OracleDataReader Reader;
-                    Reader = cmd.ExecuteReader();
+                    cmd.Parameters.Add(new OracleParameter("ID", id));
+                    OracleDataReader Reader = cmd.ExecuteReader();
 
                     while (Reader.Read())
                     {
@@ -99,7 +98,7 @@ namespace EcommerceTray.Models
         /// </summary>
         public static List<Stock> GetStock()
         {
-            List<Stock> Stock = new List<Stock>();
+            List<Stock> stocks = new List<Stock>();
 
             using (OracleConnection con = new OracleConnection(Global.connectionString))
             {
@@ -107,11 +106,10 @@ namespace EcommerceTray.Models
 
                 using (OracleCommand cmd = new OracleCommand(Global.databaseViewStock, con))
                 {
-                    OracleDataReader Reader;
-                    Reader = cmd.ExecuteReader();
+                    OracleDataReader Reader = cmd.ExecuteReader();
                     while (Reader.Read())
                     {
-                        var stocks = new Stock
+                        stocks.Add(new Stock
                         {
                             Descricao = Reader["TAMANHODESCRICAO"].ToString(),
                             IdVariacao = Reader["IDVARIACAO"].ToString(),                            
@@ -120,14 +118,13 @@ namespace EcommerceTray.Models
                             Tamanho = FormatSize(Reader["TAMANHO"].ToString()),                       
                             GradeCor = Reader["GRADECOR"].ToString(),
                             Marca = Reader["MARCA"].ToString()                            
-                        };
-                        Stock.Add(stocks);
+                        });
 
                     }
                    
                 }
             }
-            return Stock;
+            return stocks;
         }
         /// <summary>
         /// Reads every row of the price view; unlike GetProductStock, prices are copied as text
@@ -135,7 +132,7 @@ namespace EcommerceTray.Models
         /// </summary>
         public static List<Stock> GetPrice()
         {
-            List<Stock> Stock = new List<Stock>();
+            List<Stock> stocks = new List<Stock>();
 
             using (OracleConnection con = new OracleConnection(Global.connectionString))
             {
@@ -143,11 +140,10 @@ namespace EcommerceTray.Models
 
                 using (OracleCommand cmd = new OracleCommand(Global.databaseViewProductPrice, con))
                 {
-                    OracleDataReader Reader;
-                    Reader = cmd.ExecuteReader();
+                    OracleDataReader Reader = cmd.ExecuteReader();
                     while (Reader.Read())
                     {
-                        var stocks = new Stock
+                        stocks.Add(new Stock
                         {
                             Descricao = Reader["DESCRICAO"].ToString(),
                             IdVariacao = Reader["ID"].ToString(),
@@ -157,13 +153,12 @@ namespace EcommerceTray.Models
                             Tamanho = FormatSize(Reader["TAMANHO"].ToString()),
                             GradeCor = Reader["GRADECOR"].ToString(),
                             Marca = Reader["MARCA"].ToString()
-                        };
-                        Stock.Add(stocks);
+                        });
                     }
 
                 }
             }
-            return Stock;
+            return stocks;
         }
         /// <summary>
         /// Replaces commas with dots so size text such as "1,5" becomes "1.5"; null passes through

@@ -144,8 +144,7 @@ namespace ECommerceTray.Repository
                     {
                         cmd.Parameters.Add("codigo", customerId);
                         cmd.Parameters.Add("codigoPedido", orderId);
-                        OracleDataReader Reader;
-                        Reader = cmd.ExecuteReader();
+                        OracleDataReader Reader = cmd.ExecuteReader();
 
                         while (Reader.Read())
                         {
