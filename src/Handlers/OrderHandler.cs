@@ -22,11 +22,11 @@ namespace ECommerceTray.Handlers
 
             IRestResponse response = OrderRequests.ListOrders(1);
 
-            dynamic controlObtains = JObject.Parse(response.Content);
+            dynamic firstPage = JObject.Parse(response.Content);
 
             // Page count comes from the first response, e.g. total 45 with limit 20 gives
             // ceiling(2.25) = 3 pages.
-            decimal interval = Math.Ceiling(Convert.ToDecimal(controlObtains.paging.total) / Convert.ToDecimal(controlObtains.paging.limit));
+            decimal pages = Math.Ceiling(Convert.ToDecimal(firstPage.paging.total) / Convert.ToDecimal(firstPage.paging.limit));
 
             SimpleOrderList orders = JsonConvert.DeserializeObject<SimpleOrderList>(response.Content);
 
@@ -37,7 +37,7 @@ namespace ECommerceTray.Handlers
 
             // Page 1 was already fetched above, so the loop starts at 2 and runs through the
             // computed page count inclusive.
-            for (int i = 2; i <= interval; i++)
+            for (int i = 2; i <= pages; i++)
             {
                 response = OrderRequests.ListOrders(i);
                 orders = JsonConvert.DeserializeObject<SimpleOrderList>(response.Content);

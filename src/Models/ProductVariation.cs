@@ -26,11 +26,11 @@ namespace EcommerceTray.Models
         public static ProductVariation NewProduct(OracleDataReader variationProductReader, long productId, AuxiliaryEnums.CreateOrEdit createOrEdit)
         {
             // The grade product code in the row keys the stock and price lookup.
-            Stock enhancedProductStock = Stock.GetProductStock(Convert.ToInt64(variationProductReader["GRADEPRODUTO"]), (int)AuxiliaryEnums.ProductSubProduct.SubProduct);
+            Stock stock = Stock.GetProductStock(Convert.ToInt64(variationProductReader["GRADEPRODUTO"]), (int)AuxiliaryEnums.ProductSubProduct.SubProduct);
 
             if (createOrEdit == AuxiliaryEnums.CreateOrEdit.Create)
             {
-                if (enhancedProductStock == null || enhancedProductStock.Preco == null)
+                if (stock == null || stock.Preco == null)
                 {
                     return null;
                 }
@@ -69,17 +69,17 @@ namespace EcommerceTray.Models
                 // Price text is parsed with the current culture. For example, "12,50" under a
                 // comma-decimal culture gives 12.50, while the same text under a dot-decimal
                 // culture gives 1250. Cost is set to the same value as the price.
-                variationProduct.ProductValuesVariation.Price = Convert.ToDecimal(enhancedProductStock.Preco, new CultureInfo(CultureInfo.CurrentCulture.Name));
-                variationProduct.ProductValuesVariation.CostPrice = Convert.ToDecimal(enhancedProductStock.Preco, new CultureInfo(CultureInfo.CurrentCulture.Name));
-                variationProduct.ProductValuesVariation.Stock = enhancedProductStock.QuantidadeEstoque;
+                variationProduct.ProductValuesVariation.Price = Convert.ToDecimal(stock.Preco, new CultureInfo(CultureInfo.CurrentCulture.Name));
+                variationProduct.ProductValuesVariation.CostPrice = Convert.ToDecimal(stock.Preco, new CultureInfo(CultureInfo.CurrentCulture.Name));
+                variationProduct.ProductValuesVariation.Stock = stock.QuantidadeEstoque;
 
-                if (!string.IsNullOrWhiteSpace(enhancedProductStock.PrecoPromocao))
+                if (!string.IsNullOrWhiteSpace(stock.PrecoPromocao))
                 {
                     // The fixed 2001 to 2035 window keeps the promotion active for as long as the
                     // promotional price is present.
                     variationProduct.ProductValuesVariation.StartPromotion = new DateTime(2001, 1, 1).ToString("yyyy-MM-dd");
                     variationProduct.ProductValuesVariation.EndPromotion = new DateTime(2035, 1, 1).ToString("yyyy-MM-dd");
-                    variationProduct.ProductValuesVariation.PromotionalPrice = Convert.ToDecimal(enhancedProductStock.PrecoPromocao, new CultureInfo(CultureInfo.CurrentCulture.Name));
+                    variationProduct.ProductValuesVariation.PromotionalPrice = Convert.ToDecimal(stock.PrecoPromocao, new CultureInfo(CultureInfo.CurrentCulture.Name));
                 }
                 else
                 {

@@ -164,15 +164,15 @@ namespace EcommerceTray.Models
         /// Replaces commas with dots so size text such as "1,5" becomes "1.5"; null passes through
         /// unchanged.
         /// </summary>
-        private static string FormatSize(string stock)
+        private static string FormatSize(string size)
         {
-            if (stock != null)
+            if (size != null)
             {
-                return stock.Replace(",", ".");
+                return size.Replace(",", ".");
             }
             else
             {
-                return stock;
+                return size;
             }
         }
         public static void SaveSincStatus(string productName, string color, string size, string tableType, string status, string gradeProduto)

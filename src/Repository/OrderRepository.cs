@@ -99,7 +99,7 @@ namespace ECommerceTray.Repository
         /// </summary>
         public void SaveOrder(CompleteOrder order)
         {
-            CompleteOrderValues order2 = order.OrderValues;
+            CompleteOrderValues orderValues = order.OrderValues;
 
             // The SELECT list has no column names, so the placeholders must match the table's
             // column order one for one; adding or reordering a column breaks this insert.
@@ -165,44 +165,44 @@ namespace ECommerceTray.Repository
                         // The order code and store name appear twice in the SQL, once in the list
                         // and again in the guard, so the values are bound by name.
                         cmd.BindByName = true;
-                        cmd.Parameters.Add("codigoPedido", order2.Id);
+                        cmd.Parameters.Add("codigoPedido", orderValues.Id);
                         // Dates are sent as dd/MM/yyyy text. The time of day is dropped, and the
                         // text is converted to a date by the database session settings.
-                        cmd.Parameters.Add("data", order2.Date.ToString("dd/MM/yyyy"));
-                        cmd.Parameters.Add("dataUltimaAtualizacao", order2.Modified.ToString("dd/MM/yyyy"));
-                        cmd.Parameters.Add("codigoFormaPagamento", order2.PaymentMethodId);
-                        cmd.Parameters.Add("nomeFormaPagamento", order2.PaymentMethod);
+                        cmd.Parameters.Add("data", orderValues.Date.ToString("dd/MM/yyyy"));
+                        cmd.Parameters.Add("dataUltimaAtualizacao", orderValues.Modified.ToString("dd/MM/yyyy"));
+                        cmd.Parameters.Add("codigoFormaPagamento", orderValues.PaymentMethodId);
+                        cmd.Parameters.Add("nomeFormaPagamento", orderValues.PaymentMethod);
                         cmd.Parameters.Add("lojaVenda", "");
-                        cmd.Parameters.Add("nomeLojaPagamento", order2.PointSale);
-                        cmd.Parameters.Add("codigoStatusPedido", order2.OrderStatus.Id);
-                        cmd.Parameters.Add("desLojaStatusPedido", order2.OrderStatus.Status);
-                        cmd.Parameters.Add("desCliStatusPedido", order2.OrderStatus.Status);
+                        cmd.Parameters.Add("nomeLojaPagamento", orderValues.PointSale);
+                        cmd.Parameters.Add("codigoStatusPedido", orderValues.OrderStatus.Id);
+                        cmd.Parameters.Add("desLojaStatusPedido", orderValues.OrderStatus.Status);
+                        cmd.Parameters.Add("desCliStatusPedido", orderValues.OrderStatus.Status);
                         cmd.Parameters.Add("statusTransacao", null);
                         // HasPayment must not be null or this call throws. Only "1" becomes 'S';
                         // every other value becomes 'N'.
-                        cmd.Parameters.Add("pagamentoEfetuado", order2.HasPayment.Equals("1") ? "S" : "N");
-                        cmd.Parameters.Add("parcelas", order2.Installment);
-                        cmd.Parameters.Add("valorAcrescimo", order2.Taxes);
-                        cmd.Parameters.Add("valorParcial", order2.PartialTotal);
-                        cmd.Parameters.Add("valorTotal", order2.Total);
-                        cmd.Parameters.Add("valorFrete", order2.ShipmentValue);
+                        cmd.Parameters.Add("pagamentoEfetuado", orderValues.HasPayment.Equals("1") ? "S" : "N");
+                        cmd.Parameters.Add("parcelas", orderValues.Installment);
+                        cmd.Parameters.Add("valorAcrescimo", orderValues.Taxes);
+                        cmd.Parameters.Add("valorParcial", orderValues.PartialTotal);
+                        cmd.Parameters.Add("valorTotal", orderValues.Total);
+                        cmd.Parameters.Add("valorFrete", orderValues.ShipmentValue);
                         cmd.Parameters.Add("valorPresente", "0");
                         cmd.Parameters.Add("valorTaxaGateway", null);
                         cmd.Parameters.Add("formPagSisPag", null);
                         cmd.Parameters.Add("descontoBonus", null);
                         cmd.Parameters.Add("descontoPontos", null);
-                        cmd.Parameters.Add("descontoVlrCompra", order2.Discount);
+                        cmd.Parameters.Add("descontoVlrCompra", orderValues.Discount);
                         cmd.Parameters.Add("descontoNumPedidos", null);
                         // The coupon discount is filled only when a coupon code exists, and then
                         // it takes the whole order discount.
-                        cmd.Parameters.Add("descontoCupom", string.IsNullOrEmpty(order2.DiscountCoupon) ? null : order2.Discount);
+                        cmd.Parameters.Add("descontoCupom", string.IsNullOrEmpty(orderValues.DiscountCoupon) ? null : orderValues.Discount);
                         cmd.Parameters.Add("clearsaleScore", null);
-                        cmd.Parameters.Add("codigoCupomDesconto", order2.DiscountCoupon);
-                        cmd.Parameters.Add("descontoTotal", order2.Discount);
-                        cmd.Parameters.Add("clienteIp", order2.ClientIp);
+                        cmd.Parameters.Add("codigoCupomDesconto", orderValues.DiscountCoupon);
+                        cmd.Parameters.Add("descontoTotal", orderValues.Discount);
+                        cmd.Parameters.Add("clienteIp", orderValues.ClientIp);
                         // ProductsSold must not be null. The item count stored is the number of
                         // sold lines, not the total quantity.
-                        cmd.Parameters.Add("qtd_itens", order2.ProductsSold.Length);
+                        cmd.Parameters.Add("qtd_itens", orderValues.ProductsSold.Length);
                         cmd.Parameters.Add("separadoUsuario", null);
                         cmd.Parameters.Add("dataSeparado", null);
                         cmd.Parameters.Add("navegador", null);
@@ -216,7 +216,7 @@ namespace ECommerceTray.Repository
                         cmd.Parameters.Add("campanhaIdent", null);
                         // Only the first transaction's id is kept. With no transactions, or a null
                         // list, the value is null.
-                        cmd.Parameters.Add("pagamentoIdentificador", order2.OrderTransactions != null && order2.OrderTransactions.Length > 0 ? order2.OrderTransactions[0].TransactionId : null);
+                        cmd.Parameters.Add("pagamentoIdentificador", orderValues.OrderTransactions != null && orderValues.OrderTransactions.Length > 0 ? orderValues.OrderTransactions[0].TransactionId : null);
                         cmd.Parameters.Add("codigoRevendedor", null);
                         cmd.Parameters.Add("pedidoTroca", null);
                         cmd.Parameters.Add("numeroPedidoTroca", null);
@@ -345,13 +345,13 @@ namespace ECommerceTray.Repository
                             tamanho.Value = " ";
                         }
                         // This lookup opens its own connection for every item.
-                        string GRADEPRODUTO = FindOrderIds(p.ProductValues.OriginalName, cor != null ? cor.Value : null, tamanho != null ? tamanho.Value : null);
+                        string gradeProduto = FindOrderIds(p.ProductValues.OriginalName, cor != null ? cor.Value : null, tamanho != null ? tamanho.Value : null);
                         using (OracleCommand cmd = new OracleCommand(sql, conn))
                         {
                             cmd.BindByName = true;
                             // When no grade is found the code is stored as "0"; the NOT EXISTS
                             // guard then tells such items apart by product, colour and size.
-                            cmd.Parameters.Add("codigo", string.IsNullOrEmpty(GRADEPRODUTO) ? "0" : GRADEPRODUTO);
+                            cmd.Parameters.Add("codigo", string.IsNullOrEmpty(gradeProduto) ? "0" : gradeProduto);
                             cmd.Parameters.Add("produtoCodigo", p.ProductValues.Id);
                             cmd.Parameters.Add("codigoCor", null);
                             cmd.Parameters.Add("codigoTamanho", null);
@@ -391,7 +391,7 @@ namespace ECommerceTray.Repository
         public string FindOrderIds(string descricao, string cor, string tamanho)
         {
             string loja = Global.storeName;
-            string orderIds = null;
+            string gradeProduto = null;
             string query = @"SELECT GR.GRADEPRODUTO FROM PACORES COR 
                             INNER JOIN CAPRODUTOS PROD ON LOWER(PROD.METATITULO) = LOWER(:DESCRICAO) 
                             INNER JOIN PACARACTERISTICASA CAA ON CAA.CARACTERISTICAA = PROD.CARACTERISTICAA 
@@ -427,12 +427,12 @@ namespace ECommerceTray.Repository
                     // qualify, which one comes back is not fixed.
                     while (reader.Read())
                     {
-                        orderIds = reader["GRADEPRODUTO"].ToString();
+                        gradeProduto = reader["GRADEPRODUTO"].ToString();
                     }
                 }
             }
 
-            return orderIds;
+            return gradeProduto;
         }
 
 
