@@ -48,7 +48,7 @@ namespace EcommerceTray
         /// </summary>
         public static bool GetFilter()
         {
-            string filter = Convert.ToString(ConfigurationManager.AppSettings["filterByProductName"]);
+            string filter = ConfigurationManager.AppSettings["filterByProductName"];
 
             if (string.IsNullOrEmpty(filter))
             {

@@ -448,8 +448,8 @@ namespace EcommerceTray
                                             // trace, so each detail is written to the log more
                                             // than once.
                                             Log.AddLog(ex.ToString());
-                                            Log.AddLog(ex.StackTrace.ToString());
-                                            Log.AddLog(ex.Message.ToString());
+                                            Log.AddLog(ex.StackTrace);
+                                            Log.AddLog(ex.Message);
                                         }
 
                                     }

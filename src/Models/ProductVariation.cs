@@ -110,7 +110,7 @@ namespace EcommerceTray.Models
                         new SkuVariant
                         {
                             Type = "COR",
-                            Value = string.IsNullOrWhiteSpace(cor) ? "ÚNICA" : Convert.ToString(cor),
+                            Value = string.IsNullOrWhiteSpace(cor) ? "ÚNICA" : cor,
                         },
                     };
                 }
@@ -122,7 +122,7 @@ namespace EcommerceTray.Models
                         new SkuVariant
                         {
                             Type = "TAMANHO",
-                            Value = string.IsNullOrWhiteSpace(tamanho) ? "ÚNICA" : Convert.ToString(tamanho),
+                            Value = string.IsNullOrWhiteSpace(tamanho) ? "ÚNICA" : tamanho,
                         },
                     };
                 }
@@ -136,12 +136,12 @@ namespace EcommerceTray.Models
                         new SkuVariant
                         {
                             Type = "COR",
-                            Value = string.IsNullOrWhiteSpace(cor) ? "ÚNICA" : Convert.ToString(cor),
+                            Value = string.IsNullOrWhiteSpace(cor) ? "ÚNICA" : cor,
                         },
                         new SkuVariant
                         {
                             Type = "TAMANHO",
-                            Value = string.IsNullOrWhiteSpace(tamanho) ? "ÚNICO" : Convert.ToString(tamanho).Replace(",", "."),
+                            Value = string.IsNullOrWhiteSpace(tamanho) ? "ÚNICO" : tamanho.Replace(",", "."),
                         },
                     };
                 }
